@@ -1,10 +1,6 @@
 using System;
-using Adjust4Unity;
-using QXRace;
 using UnityEngine;
 using System.Text;
-using Adunion4Unity;
-using Pain;
 
 public class BuyInfoModel
 {
@@ -22,9 +18,9 @@ public class BuyInfoModel
     private static UIEventListener.VoidDelegate delAfterFailOriginal;
 
 
-    public static void Buy(BuyInfo info, AbstractController parent, Constant.VoidStringDelegate delAfterSuccessNew, UIEventListener.VoidDelegate delAfterFailNew, bool isInnerBuy = false)
+    public static void Buy(BuyInfo info, AbstractController parent, Constant.VoidStringDelegate delAfterSuccessNew, UIEventListener.VoidDelegate delAfterFailNew = null, bool isInnerBuy = false)
     {
-        Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.Buy,id== "+info.Id);
+        Adunion4Unity.Instance.plusLog("BuyInfoModel.Buy,id== "+info.Id);
         buyInfo = info;
         parentController = parent;
         delAfterSuccess = delAfterSuccessNew;
@@ -58,16 +54,16 @@ public class BuyInfoModel
             Pay();
             return;
         }
-        Adunion4Unity.Adunion4Unity.Instance.plusLog("null"); 
+        Adunion4Unity.Instance.plusLog("null"); 
         BuyConfirm(null);
     }
 
     protected static void BuyConfirm(UnityEngine.GameObject button)
     {
-        Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.buyConfirm");
+        Adunion4Unity.Instance.plusLog("BuyInfoModel.buyConfirm");
         if (GameData.IS_IN_GARAGE && !GameData.IS_STORE_OPEN)
         {
-            Adunion4Unity.Adunion4Unity.Instance.showFreeCarIcon();
+            Adunion4Unity.Instance.showFreeCarIcon();
         }
         Debug.Log("Buy Confirm =====================");
 
@@ -102,8 +98,8 @@ public class BuyInfoModel
 
 	private static void ShowDialogLackCoinFirst(BuyInfo orgInfo, ShopInfo suggest)
 	{
-      Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogLackCoinFirst");
-      Adunion4Unity.Adunion4Unity.Instance.HiddenVideoIcon();
+      Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogLackCoinFirst");
+      Adunion4Unity.Instance.HiddenVideoIcon();
 		UnityEngine.GameObject panel = null;
 		if (parentController != null)
 		{
@@ -114,8 +110,8 @@ public class BuyInfoModel
 
 	private static void ShowDialogLackCoinAgain(BuyInfo orgInfo)
 	{
-      Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogLackCoinAgain");
-      Adunion4Unity.Adunion4Unity.Instance.HiddenVideoIcon();
+      Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogLackCoinAgain");
+      Adunion4Unity.Instance.HiddenVideoIcon();
 		UnityEngine.GameObject panel = null;
 		if (parentController != null)
 		{
@@ -129,8 +125,8 @@ public class BuyInfoModel
 
 	private static void ShowDialogLackCoinFailed(int payCode, BuyInfo orgInfo, ShopInfo suggest)
 	{
-      Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogLackCoinFailed");
-      Adunion4Unity.Adunion4Unity.Instance.HiddenVideoIcon();
+      Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogLackCoinFailed");
+      Adunion4Unity.Instance.HiddenVideoIcon();
 		UnityEngine.GameObject panel = null;
 		if (parentController != null)
 		{
@@ -142,8 +138,8 @@ public class BuyInfoModel
 
 	private static void ShowDialogRMBFailed(int payCode, BuyInfo orgInfo)
 	{
-      Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogRMBFailed");
-      Adunion4Unity.Adunion4Unity.Instance.HiddenVideoIcon();
+      Adunion4Unity.Instance.plusLog("BuyInfoModel.ShowDialogRMBFailed");
+      Adunion4Unity.Instance.HiddenVideoIcon();
 		UnityEngine.GameObject panel = null;
 		if (parentController != null)
 		{
@@ -239,10 +235,10 @@ public class BuyInfoModel
 
     protected static void BuyCancel(UnityEngine.GameObject button)
     {
-        Adunion4Unity.Adunion4Unity.Instance.plusLog("BuyInfoModel.BuyCancel");
+        Adunion4Unity.Instance.plusLog("BuyInfoModel.BuyCancel");
         if (GameData.IS_IN_GARAGE && !GameData.IS_STORE_OPEN)
         {
-            Adunion4Unity.Adunion4Unity.Instance.showFreeCarIcon();
+            Adunion4Unity.Instance.showFreeCarIcon();
         }
         if (delAfterFail != null)
         {
@@ -261,7 +257,7 @@ public class BuyInfoModel
             UnityEngine.Object.Instantiate(Resources.Load("Prefab/Component/ObjPay")).name = "ObjPay";
         }
 
-        Adunion4Unity.Adunion4Unity.Instance.Pay(buyInfo.Id);
+        Adunion4Unity.Instance.Pay(buyInfo.Id);
 
         AdPayCallback.Instance.SetCallback(payCallback);
     }

@@ -1,5 +1,4 @@
 using System;
-using Adjust4Unity;
 using UnityEngine;
 
 
@@ -385,7 +384,7 @@ public class NewResultController : AbstractController
     {
         if (PlatformUtil.QX_HasVideo())
         {
-            Adunion4Unity.Adunion4Unity.Instance.ShowVideoAd("20");
+            Adunion4Unity.Instance.ShowVideoAd("20");
             AdVedioCallBack.Instance.SetCallback(videoCallbackkCommom);
         }
     }
