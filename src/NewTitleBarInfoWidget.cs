@@ -69,6 +69,7 @@ public class NewTitleBarInfoWidget : AbstractWidget
         Adunion4Unity.Instance.plusLog("NewTitleBarInfoWidget.Awake");
         InitStore ();
         InitArchivement ();
+        UpdateData ();
     }
 
     public override void Start ()
@@ -147,7 +148,7 @@ public class NewTitleBarInfoWidget : AbstractWidget
         UpdateData(null);
     }
 
-    public void UpdateData (GameObject obj)
+    public void UpdateData (GameObject obj = null)
     {
         btnN2O.SetLabel (GameSettings.CountN2O+"");
         btnCoin.SetLabel (GameSettings.CountCoin+"");

@@ -1,0 +1,6 @@
+/// <summary>
+/// The big gift pack's dialog.
+/// </summary>
+public class BigGiftDialogController : GiftDialogController
+{
+}
