@@ -332,9 +332,11 @@ public class OnlineController : MonoBehaviour
     string PLAYBACK_UPLOAD_FILE_NAME = "recode.z7";
     string PLAYBACK_UPLOAD_FILE_HEAD = "recode";
 
-    static string SERVER_PRE = "http://game.example:9814/d2/";
-    static string POST_URL_RECODE = "http://game.example:8666/D2-replay_fo/replay?matchId={0}&userId={1}&fileName={2}";
-    static string GET_URL_RECODE = "http://game.example:8664/replay_fo/{0}/{1}";
+    // GAME_SERVER_HOST, when set, names the machine that serves in place of the URLs' host.
+    static string SERVER_HOST = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "game.example";
+    static string SERVER_PRE = "http://game.example:9814/d2/".Replace("game.example", SERVER_HOST);
+    static string POST_URL_RECODE = "http://game.example:8666/D2-replay_fo/replay?matchId={0}&userId={1}&fileName={2}".Replace("game.example", SERVER_HOST);
+    static string GET_URL_RECODE = "http://game.example:8664/replay_fo/{0}/{1}".Replace("game.example", SERVER_HOST);
 
     /// <summary>
     /// Reads the compressed replay whole into memory and posts it as form field "recode"; the match

@@ -1,0 +1,5 @@
+public class RequestAwardRankUpdate
+{
+    public RequestAwardRankQuery matchQueryReq { get; set; }
+    public RequestUserUpdate userUpdateReq { get; set; }
+}

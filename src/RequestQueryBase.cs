@@ -1,0 +1,5 @@
+public class RequestQueryBase
+{
+    public int? pageOffset { get; set; }
+    public int? pageSize { get; set; }
+}

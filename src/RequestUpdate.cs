@@ -1,0 +1,5 @@
+public class RequestUpdate
+{
+    public RequestUserUpdate user { get; set; }
+    public RequestRecordUpdate[] records { get; set; }
+}

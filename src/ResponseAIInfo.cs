@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ResponseAIInfo : ResponseQueryBase
+{
+    public List<EntityAwardRankAIInfo> aiList { get; set; }
+}

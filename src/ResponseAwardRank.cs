@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ResponseAwardRank : ResponseQueryBase
+{
+    public List<EntityAwardRank> matchList { get; set; }
+}

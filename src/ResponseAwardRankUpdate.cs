@@ -1,0 +1,5 @@
+public class ResponseAwardRankUpdate : ResponseQueryBase
+{
+    public ResponseAwardRank matchQueryResp { get; set; }
+    public ResponseUserUpdate userUpdateResp { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// An event's results, best first.
+/// </summary>
+public class ResponseAwarkRankQuery : ResponseQueryBase
+{
+    public List<EntityRecord> recordList { get; set; }
+}

@@ -1,0 +1,5 @@
+public class ResponseRecordUpdate : ResponseQueryBase
+{
+    public int? levelId { get; set; }
+    public int? rank { get; set; }
+}
