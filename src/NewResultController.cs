@@ -28,6 +28,7 @@ public class NewResultController : AbstractController
         resultView.delReturnToLevel = ReturnToLevel;
         resultView.delViewOnline = ShowOnlineView;
         resultView.delVideo = ShowVideoAds;
+        delBack = ReturnToLevel;
     }
 
     private void Start()
