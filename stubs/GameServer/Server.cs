@@ -12,7 +12,6 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 namespace GameServer
 {
@@ -32,7 +31,6 @@ namespace GameServer
         };
 
         private static HttpListener listener;
-        private static Thread loop;
         private static JsonNode config;
         private static Dictionary<int, JsonObject> users;
         private static Dictionary<string, Dictionary<int, JsonObject>> boards;
@@ -60,21 +58,30 @@ namespace GameServer
                 current.Prefixes.Add("http://127.0.0.1:" + port + "/");
             }
             current.Start();
-            loop = new Thread(() =>
+            Accept(current);
+        }
+
+        /// <summary>Takes the next request; a closed listener ends the chain.</summary>
+        private static void Accept(HttpListener current)
+        {
+            try
             {
-                while (current.IsListening)
+                current.BeginGetContext(r =>
                 {
                     try
                     {
-                        HttpListenerContext c = current.GetContext();
-                        ThreadPool.QueueUserWorkItem(_ => Answer(c));
+                        HttpListenerContext c = current.EndGetContext(r);
+                        Accept(current);
+                        Answer(c);
                     }
                     catch (Exception)
                     {
                     }
-                }
-            }) { IsBackground = true };
-            loop.Start();
+                }, null);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public static void Stop()
@@ -82,7 +89,6 @@ namespace GameServer
             if (listener != null)
             {
                 listener.Close();
-                loop.Join();
                 listener = null;
             }
         }
