@@ -8,8 +8,9 @@ public class GameSettings
 {
     public const int ProtocolVer = 1;
 
-    public static int CountCoin { get { return PlayerPrefs.GetInt("CountCoin", 2000); } set { PlayerPrefs.SetInt("CountCoin", value); } }
-    public static int CountN2O { get { return PlayerPrefs.GetInt("CountN2O", 3); } set { PlayerPrefs.SetInt("CountN2O", value); } }
+    /// <summary>Every title bar shows the new count of coins or N2O at once.</summary>
+    public static int CountCoin { get { return PlayerPrefs.GetInt("CountCoin", 2000); } set { PlayerPrefs.SetInt("CountCoin", value); NewTitleBarInfoWidget.UpdateDataAfterGetReward(); } }
+    public static int CountN2O { get { return PlayerPrefs.GetInt("CountN2O", 3); } set { PlayerPrefs.SetInt("CountN2O", value); NewTitleBarInfoWidget.UpdateDataAfterGetReward(); } }
     public static string HeroName { get { return PlayerPrefs.GetString("HeroName", "Player"); } set { PlayerPrefs.SetString("HeroName", value); } }
     public static int AvatarIndex { get { return PlayerPrefs.GetInt("AvatarIndex", 0); } set { PlayerPrefs.SetInt("AvatarIndex", value); } }
     public static string HeroHead { get { return "Avatar_" + AvatarIndex; } }
