@@ -8,6 +8,7 @@ using UnityEngine;
 public abstract class AbstractController : MonoBehaviour
 {
     private static readonly List<AbstractController> views = new List<AbstractController>();
+    private static float backTime = -1f;
 
     public void PushView(AbstractController view)
     {
@@ -39,8 +40,9 @@ public abstract class AbstractController : MonoBehaviour
     public virtual void Update()
     {
         views.RemoveAll(v => !v);
-        if (Input.GetKeyDown(KeyCode.Escape) && views.Count > 0 && views[views.Count - 1] == this)
+        if (Input.GetKeyDown(KeyCode.Escape) && views.Count > 0 && views[views.Count - 1] == this && backTime != Time.time)
         {
+            backTime = Time.time;
             Back(null);
         }
     }
