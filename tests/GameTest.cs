@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -15,10 +17,20 @@ public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter log = new StringWriter();
 
+    /// <summary>The game's static fields as a new process has them.</summary>
+    private static readonly List<(FieldInfo, object)> statics = new List<(FieldInfo, object)>();
+
     static GameTest()
     {
         Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
         Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+        foreach (Type type in new[] { typeof(MainController), typeof(CarController), typeof(OnlineController), typeof(BuyInfoModel), typeof(SceneConstant), typeof(GameData), typeof(CarView), typeof(AwardRankManager), typeof(ViewOnline), typeof(RaceGhostManager) })
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Where(f => !f.IsLiteral && !f.IsInitOnly))
+            {
+                statics.Add((field, field.GetValue(null)));
+            }
+        }
     }
 
     protected GameTest()
@@ -28,17 +40,25 @@ public abstract class GameTest : IDisposable
         Launch();
     }
 
-    /// <summary>A new launch of the game: its static state as a new process has it, PlayerPrefs from the file.</summary>
+    /// <summary>
+    /// A new launch of the game: its static state as a new process has it, PlayerPrefs and the car
+    /// table read again from the file.
+    /// </summary>
     protected static void Launch()
     {
         PlayerPrefs.Reload();
-        foreach (Type type in new[] { typeof(CarInfoData), typeof(CarInfoManager), typeof(MainController), typeof(SceneConstant), typeof(GameData), typeof(CarView), typeof(AwardRankManager) })
+        foreach ((FieldInfo field, object value) in statics)
         {
-            type.TypeInitializer?.Invoke(null, null);
+            field.SetValue(null, value);
         }
-        foreach (string field in new[] { "currentRequestCallback", "queueCallback" })
+        foreach (Type type in new[] { typeof(CarInfoData), typeof(CarInfoManager) })
         {
-            typeof(OnlineController).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // Reflection does not run a type initializer again once it has run; a call from IL does.
+            DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
+            ILGenerator il = init.GetILGenerator();
+            il.Emit(OpCodes.Call, type.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            init.Invoke(null, null);
         }
         AdPayCallback.Paid = false;
         Program.Boot();
