@@ -63,7 +63,7 @@ public class CarView : AbstractView
 
     public bool IsResultFailEntry
     {
-        get { return entry == ENTRY_RESULT_FAIL; }
+        get { return entry == ENTRY_RESULT_FAIL && CarController.entry == (int)CarController.EntryEnum.result; }
     }
 
     /// <summary>Binds the buttons to the controller's delegates, which it set in its Awake.</summary>
