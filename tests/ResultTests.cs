@@ -77,24 +77,17 @@ public class ResultTests : GameTest
         LaunchToMenu();
         LevelInfoManager.SetSelectedLevelInfo(2);
         Run("tap btnGarage", "tap btnStart");
-        try
-        {
-            SceneConstant.isAwardRank = true;
-            Run("finish 120 50 60 65");
-            Assert.Equal("You win! Place 4, time 2:00.00 ", Result());
-            Assert.Equal(0f, LevelInfoManager.GetLevelInfoByLevelId(2).RecordTime);
-            SceneConstant.isAwardRank = false;
-            Run("tap btnRetry", "finish 90 50 60 65");
-            SceneConstant.isAwardRank = true;
-            Run("tap btnRetry", "finish 95 50 60 65");
-            Assert.Equal("You lose.", Text("labelResult"));
-            Run("tap btnRetry", "finish 85 50 60 65");
-            Assert.Equal("You win!", Text("labelResult"));
-        }
-        finally
-        {
-            SceneConstant.isAwardRank = false;
-        }
+        SceneConstant.isAwardRank = true;
+        Run("finish 120 50 60 65");
+        Assert.Equal("You win! Place 4, time 2:00.00 ", Result());
+        Assert.Equal(0f, LevelInfoManager.GetLevelInfoByLevelId(2).RecordTime);
+        SceneConstant.isAwardRank = false;
+        Run("tap btnRetry", "finish 90 50 60 65");
+        SceneConstant.isAwardRank = true;
+        Run("tap btnRetry", "finish 95 50 60 65");
+        Assert.Equal("You lose.", Text("labelResult"));
+        Run("tap btnRetry", "finish 85 50 60 65");
+        Assert.Equal("You win!", Text("labelResult"));
     }
 
     [Fact]
