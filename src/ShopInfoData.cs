@@ -22,8 +22,9 @@ public class ShopInfoData
         d[5] = new ShopInfo(5, n2o, 463, 466, 20, new BuyInfo(5, 40004, 1, 3500, TypeInfoData.T_N2O, 20));
         for (int car = 0; car < CarInfoData._ID_MAX; car++)
         {
-            d[6 + car] = new ShopInfo(6 + car, null, 610, 470, 30001 + car, new BuyInfo(6 + car, 30001 + car, 1, (car + 1) * 4000, TypeInfoData.T_CAR, 1));
-            d[22 + car] = new ShopInfo(22 + car, null, 611, 612, 30001 + car, new BuyInfo(22 + car, 30001 + car, 1, 500, TypeInfoData.T_CAR, 1));
+            int gid = CarInfoData.datas[car].GID;
+            d[6 + car] = new ShopInfo(6 + car, null, 610, 470, gid, new BuyInfo(6 + car, gid, 1, (car + 1) * 4000, TypeInfoData.T_CAR, 1));
+            d[22 + car] = new ShopInfo(22 + car, null, 611, 612, gid, new BuyInfo(22 + car, gid, 1, 500, TypeInfoData.T_CAR, 1));
         }
         d[SHOP_EXAM_TICKET] = new ShopInfo(SHOP_EXAM_TICKET, null, 613, 614, 1, new BuyInfo(SHOP_EXAM_TICKET, 41008, 0, 99, TypeInfoData.T_TKT, 1));
         d[73] = new ShopInfo(73, null, 615, 462, 20000, new BuyInfo(73, 40001, 0, 99, TypeInfoData.T_COIN, 20000));

@@ -16,7 +16,7 @@ public class UpgradeInfo
         mMaxSpeed = maxSpeed;
         mAccele = accele;
         mUpgradeBuyInfo = new BuyInfo(-1, 41006, 1, price, TypeInfoData.T_URD, level);
-        mUpgradeBuyInfo.Name = string.Format(i18n.GetString(617), level + 1);
+        mUpgradeBuyInfo.Desc = mUpgradeBuyInfo.Name = string.Format(i18n.GetString(617), level + 1);
         mMaxSpeedShopInfo = new ShopInfo(-1, null, 618, 617, level + 1, new BuyInfo(-1, 41006, 1, price / 2, TypeInfoData.T_URD, level));
         mAcceleShopInfo = new ShopInfo(-1, null, 619, 617, level + 1, new BuyInfo(-1, 41006, 1, price / 2, TypeInfoData.T_URD, level));
     }
