@@ -186,7 +186,6 @@ public class CarView : AbstractView
 
     public void Refresh()
     {
-        titleBar.UpdateData();
         UpdateCarInfo();
     }
 }

@@ -31,7 +31,6 @@ public class CommonSceneAdsHandler
         {
             reward();
             ToastWidget.Toast(msg);
-            NewTitleBarInfoWidget.UpdateDataAfterGetReward();
             if (delRefresh != null)
             {
                 delRefresh();

@@ -89,6 +89,5 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
     }
 }

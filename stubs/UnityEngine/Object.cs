@@ -170,11 +170,6 @@ namespace UnityEngine
             return components.FirstOrDefault(type.IsInstanceOfType);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentsInChildren<T>().FirstOrDefault();
@@ -334,13 +329,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         /// <summary>The child found by name, or by a path a/b/c through the children.</summary>
         public Transform FindChild(string name)
         {
@@ -350,11 +338,6 @@ namespace UnityEngine
                 t = t == null ? null : t.children.FirstOrDefault(c => c.name == part);
             }
             return t;
-        }
-
-        public Transform Find(string name)
-        {
-            return FindChild(name);
         }
 
         public IEnumerator GetEnumerator()

@@ -129,8 +129,6 @@ namespace UnityEngine
     /// <summary>Plays nothing; it keeps the playing state and logs it.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-
         public bool isPlaying { get; private set; }
 
         public void Play()
