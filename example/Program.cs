@@ -71,6 +71,11 @@ public static class Program
                 }
                 return;
             case "finish":
+                if (RaceManager.instance == null)
+                {
+                    Console.WriteLine("no race is running");
+                    return;
+                }
                 float[] times = words.Skip(1).Select(t => float.Parse(t, CultureInfo.InvariantCulture)).ToArray();
                 Host.Guard(() => RaceManager.instance.Finish(times));
                 break;

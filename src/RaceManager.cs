@@ -14,6 +14,8 @@ public class RaceManager : MonoBehaviour
 
     public RaceRegister[] registers;
 
+    private bool finished;
+
     void Awake()
     {
         instance = this;
@@ -23,11 +25,16 @@ public class RaceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the race with each racer's time, the player's first; a racer without a time did not
-    /// finish.
+    /// Ends the race, once, with each racer's time, the player's first; a racer without a time did
+    /// not finish.
     /// </summary>
     public void Finish(float[] times)
     {
+        if (finished)
+        {
+            return;
+        }
+        finished = true;
         for (int i = 0; i < registers.Length && i < times.Length; i++)
         {
             registers[i].totalTime = times[i];

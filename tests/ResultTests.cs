@@ -28,6 +28,18 @@ public class ResultTests : GameTest
     }
 
     [Fact]
+    public void ARaceEndsOnceAndFinishWithoutARaceChangesNothing()
+    {
+        Run("finish 50 55 60 65", "finish 40 55 60 65");
+        Assert.Single(Host.Roots, r => r.GetComponent<NewResultController>() != null);
+        Assert.Equal(50f, LevelInfoManager.GetLevelInfoByLevelId(0).RecordTime);
+        Run("tap btnContinue", "tap btnConfirm", "finish 10 20 30 40");
+        Assert.True(Logged("no race is running"));
+        Assert.Null(Find("labelResult"));
+        Assert.Equal(50f, LevelInfoManager.GetLevelInfoByLevelId(0).RecordTime);
+    }
+
+    [Fact]
     public void EachRaceTypeWinsByItsRules()
     {
         LaunchToMenu();
@@ -130,6 +142,7 @@ public class ResultTests : GameTest
         Race(4, "40 55 50 65");
         Run("tap btnContinue");
         Assert.Equal("Exam 4: Race, best 0:40.00", Text("Level4"));
+        Run("back");
         Race(1, "50 55 60 65");
         Run("tap btnContinue");
         Assert.Equal("Level 1: Race, 3 stars, best 0:50.00", Text("Level1"));
