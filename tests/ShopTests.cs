@@ -82,6 +82,18 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void TheFreeCoinsRowIsInTheStore()
+    {
+        LaunchToMenu();
+        Assert.Null(Find("btnCloseShop"));
+        Run("tap btnDailyFreeCoin");
+        Assert.Null(Find("labelDetail"));
+        Run("tap btnCoin");
+        Assert.Equal("1500", Text("PanelStore/labelShopFreeCoins0"));
+        Assert.NotNull(Find("PanelStore/btnDailyFreeCoin"));
+    }
+
+    [Fact]
     public void DailyFreeCoinsStepUpAndStartOver()
     {
         LaunchToMenu();
