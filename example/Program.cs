@@ -86,12 +86,19 @@ public static class Program
         Host.Run(Settle);
     }
 
-    /// <summary>The newest active object with that name or path end, as it is the one on top.</summary>
+    /// <summary>The newest shown object with that name or path end, as it is the one on top.</summary>
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
         return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).LastOrDefault(t =>
         {
+            for (Transform up = t; up != null; up = up.parent)
+            {
+                if (Flat(up))
+                {
+                    return false;
+                }
+            }
             Transform at = t;
             for (int i = names.Length - 1; i >= 0; i--, at = at.parent)
             {
@@ -116,9 +123,15 @@ public static class Program
         Host.Guard(() => listener.onClick(go));
     }
 
+    /// <summary>An object at a zero scale, and all under it, is neither seen nor tapped.</summary>
+    static bool Flat(Transform t)
+    {
+        return t.localScale.x == 0f || t.localScale.y == 0f;
+    }
+
     static void Show(GameObject go, int depth)
     {
-        if (!go.activeInHierarchy)
+        if (!go.activeInHierarchy || Flat(go.transform))
         {
             return;
         }

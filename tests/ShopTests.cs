@@ -94,6 +94,15 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void AClosedStoreCannotBeTapped()
+    {
+        LaunchToMenu();
+        Run("tap btnCoin", "tap btnCloseShop", "tap Goods3");
+        Assert.Null(Find("Goods3"));
+        Assert.Equal(3, GameSettings.CountN2O);
+    }
+
+    [Fact]
     public void DailyFreeCoinsStepUpAndStartOver()
     {
         LaunchToMenu();
