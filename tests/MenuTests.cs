@@ -198,4 +198,13 @@ public class MenuTests : GameTest
         Assert.NotNull(Find("btnAbout"));
         Assert.Null(Find("btnMoreGame"));
     }
+
+    [Fact]
+    public void MusicPlaysOnAcrossMenuVisits()
+    {
+        LaunchToMenu();
+        Run("tap btnOffline", "back", "wait 1");
+        Assert.NotNull(Find("btnOffline"));
+        Assert.True(GameObject.FindGameObjectWithTag("SoundBackground").audio.isPlaying);
+    }
 }
