@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The first scene's script: the demo level until it is finished, then the main menu.
+/// The first scene's script: the demo level, selected, until it is finished, then the main menu.
 /// </summary>
 public class GameStart : MonoBehaviour
 {
@@ -9,6 +9,7 @@ public class GameStart : MonoBehaviour
     {
         if (!GameSettings.IsDemoLevelFinished)
         {
+            LevelInfoManager.SetSelectedLevelInfo(0);
             MainController.StartFisrtLevel();
         }
         else

@@ -40,6 +40,16 @@ public class ResultTests : GameTest
     }
 
     [Fact]
+    public void AReplayedDemoIsBookedToTheDemoLevel()
+    {
+        Run("finish 60 55 60 65", "back", "tap Level2");
+        Launch();
+        Run("finish 50 55 60 65");
+        Assert.Equal(50f, LevelInfoManager.GetLevelInfoByLevelId(0).RecordTime);
+        Assert.Equal(0f, LevelInfoManager.GetLevelInfoByLevelId(2).RecordTime);
+    }
+
+    [Fact]
     public void EachRaceTypeWinsByItsRules()
     {
         LaunchToMenu();
