@@ -118,7 +118,11 @@ public class GarageTests : GameTest
         Run("tap btnGarage", "tap btnPaint", "tap Paint1");
         SceneConstant.isAwardRank = true;
         AwardRankManager.CurrentEntity = new EntityAwardRank { matchId = 7, trackId = 50001, trackDir = 1, trackLap = 2 };
-        AwardRankManager.CurrentAIInfo = new ResponseAIInfo { aiList = new List<EntityAwardRankAIInfo> { new EntityAwardRankAIInfo { aiName = "Ann", aiIcon = 2, carId = 30003, carPaint = 5 } } };
+        AwardRankManager.CurrentAIInfo = new ResponseAIInfo { aiList = new List<EntityAwardRankAIInfo>
+        {
+            new EntityAwardRankAIInfo { aiName = "Ann", aiIcon = 2, carId = 30002, carPaint = 31011 },
+            new EntityAwardRankAIInfo { aiName = "Bo", aiIcon = 3, carId = 30003, carPaint = 5 },
+        } };
         Run("tap btnStart");
         LevelInfoMatch level = Assert.IsType<LevelInfoMatch>(RaceGhostManager.config.levelInfo);
         Assert.Equal(7, level.MatchId);
@@ -127,11 +131,12 @@ public class GarageTests : GameTest
         Assert.Equal(2, level.TrackLap);
         Assert.Same(AwardRankManager.CurrentEntity, RaceGhostManager.config.entity);
         RaceRegister[] racers = RaceManager.instance.registers;
-        Assert.Equal(2, racers.Length);
+        Assert.Equal(3, racers.Length);
         Assert.Equal(0, racers[0].vehicle.paint.Index);
         Assert.Equal("Ann", racers[1].vehicle.name);
-        Assert.Equal("Porsche 911", racers[1].vehicle.carInfo.CarName);
+        Assert.Equal("Tesla", racers[1].vehicle.carInfo.CarName);
         Assert.Equal(1, racers[1].vehicle.paint.Index);
+        Assert.Equal(0, racers[2].vehicle.paint.Index);
     }
 
     [Fact]
