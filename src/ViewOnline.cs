@@ -14,7 +14,7 @@ public class ViewOnline : AbstractController
     public const int PAGE_SIZE = 8;
 
     public static int CurrentLevel = 0;
-    public static int CurrentExam = 0;
+    public static int CurrentExam = LevelInfoManager.GetExamChapter().LevelInfos[0].Id;
 
     public RaceDataProvider provider;
     public LabelButtonWidget btnTabLevel;

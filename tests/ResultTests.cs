@@ -211,6 +211,15 @@ public class ResultTests : GameTest
     }
 
     [Fact]
+    public void LeaderboardsExamTabShowsTheFirstExamUntilAnExamRan()
+    {
+        LaunchToMenu();
+        Race(1, "50 55 60 65");
+        Run("tap btnOnline", "tap btnTabExam");
+        Assert.Equal(LevelInfoManager.GetExamChapter().LevelInfos[0].Id, Get<RaceDataProvider>().levelId);
+    }
+
+    [Fact]
     public void VideoRewardsWinnerAndLoser()
     {
         Run("finish 50 55 60 65", "tap btnVideo");
