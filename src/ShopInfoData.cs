@@ -27,8 +27,8 @@ public class ShopInfoData
             d[22 + car] = new ShopInfo(22 + car, null, 611, 612, gid, new BuyInfo(22 + car, gid, 1, 500, TypeInfoData.T_CAR, 1));
         }
         d[SHOP_EXAM_TICKET] = new ShopInfo(SHOP_EXAM_TICKET, null, 613, 614, 1, new BuyInfo(SHOP_EXAM_TICKET, 41008, 0, 99, TypeInfoData.T_TKT, 1));
-        d[73] = new ShopInfo(73, null, 615, 462, 20000, new BuyInfo(73, 40001, 0, 99, TypeInfoData.T_COIN, 20000));
-        d[75] = new ShopInfo(75, null, 616, 462, 200000, new BuyInfo(75, 40001, 0, 699, TypeInfoData.T_COIN, 200000));
+        d[73] = new ShopInfo(73, null, 615, 460, 20000, new BuyInfo(73, 40001, 0, 99, TypeInfoData.T_COIN, 20000));
+        d[75] = new ShopInfo(75, null, 616, 460, 200000, new BuyInfo(75, 40001, 0, 699, TypeInfoData.T_COIN, 200000));
         return d;
     }
 }

@@ -169,6 +169,7 @@ public class MenuTests : GameTest
         LaunchToMenu();
         Run("tap btnGiftFirst");
         Assert.Equal("First gift: 20000 coins", Text("labelTitle"));
+        Assert.StartsWith("Get 20000 coins.\n", Text("labelDetail"));
         Run("tap btnCancel", "tap btnSuperGift");
         Assert.Equal("Big gift: 200000 coins", Text("labelTitle"));
         AdPayCallback.Paid = true;
