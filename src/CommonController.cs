@@ -37,9 +37,10 @@ public class CommonController : MonoBehaviour
         carShowWidget.Show(CarInfoManager.GetCurrentCarInfo());
     }
 
-    /// <summary>Shows the car preview under the garage's controls.</summary>
+    /// <summary>Shows the car preview, with its car, under the garage's controls.</summary>
     public void ShowOperateView()
     {
         carShowWidget.gameObject.SetActive(true);
+        carShowWidget.carView.SetActive(true);
     }
 }

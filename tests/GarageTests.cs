@@ -34,6 +34,15 @@ public class GarageTests : GameTest
     }
 
     [Fact]
+    public void OnlyTheGarageOfALostRaceHidesTheCar()
+    {
+        Run("finish 70 55 60 65", "tap btnGarage");
+        Assert.Null(Find("carView"));
+        Run("back", "wait 1", "tap Level1");
+        Assert.Equal("V01 Paint 1", Text("carView"));
+    }
+
+    [Fact]
     public void BuyingACarUnlocksItForGoodAndWantsCoins()
     {
         LaunchToMenu();
