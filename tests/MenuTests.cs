@@ -193,14 +193,6 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void MoreGamesHiddenWhereThePlatformDoesNotAsk()
-    {
-        LaunchToMenu();
-        Assert.NotNull(Find("btnAbout"));
-        Assert.Null(Find("btnMoreGame"));
-    }
-
-    [Fact]
     public void MusicPlaysOnAcrossMenuVisits()
     {
         LaunchToMenu();

@@ -17,7 +17,7 @@ public class ResultTests : GameTest
     }
 
     [Fact]
-    public void DemoRaceWinIsShownSavedAndUploaded()
+    public void DemoRaceWinIsShownAndSavedAndItsUploadFailsWithoutAServer()
     {
         Run("finish 50 55 60 65");
         Assert.Equal("You win! First win of this level! Place 1, time 0:50.00 ***", Result());
