@@ -217,9 +217,14 @@ public class CarController : AbstractController
     void StartGameafterAds(GameObject button)
     {
         CommonSceneAdsHandler.instance.OnFreeN2OConfirm(null);
-        // Waits 3 seconds after the video confirmation before retrying StartGame; the name string
-        // must match the method name for Invoke to find it.
-        Invoke("StartGame", 3);
+        // Waits 3 seconds after the video confirmation before retrying StartGame; Invoke calls only
+        // a method without parameters, so it names StartGameDelayed.
+        Invoke("StartGameDelayed", 3);
+    }
+
+    void StartGameDelayed()
+    {
+        StartGame(null);
     }
 
     protected void StartGameInvoke()

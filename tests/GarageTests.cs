@@ -121,6 +121,18 @@ public class GarageTests : GameTest
     }
 
     [Fact]
+    public void FreeN2OBeforeTheStartRacesAfterTheVideo()
+    {
+        LaunchToMenu();
+        Run("tap btnGarage");
+        Get<CarController>().FreeN2OBeforeStart(null);
+        Run("tap btnConfirm", "wait 3");
+        Assert.Equal(5, GameSettings.CountN2O);
+        Assert.False(InGarage);
+        Assert.NotNull(Get<RaceManager>());
+    }
+
+    [Fact]
     public void ARankedEventStartsItsMatchLevel()
     {
         LaunchToMenu();

@@ -158,7 +158,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls a script's method by name, as Unity sends its messages.</summary>
+        /// <summary>Calls a script's method without parameters by name, as Unity sends its messages and Invoke.</summary>
         internal static void Send(Component target, string method)
         {
             if (!target)
@@ -170,13 +170,13 @@ namespace UnityEngine
             {
                 for (Type t = target.GetType(); m == null && t != null; t = t.BaseType)
                 {
-                    m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 }
                 methods[key] = m;
             }
             if (m != null)
             {
-                Guard(() => m.Invoke(target, new object[m.GetParameters().Length]));
+                Guard(() => m.Invoke(target, null));
             }
         }
 
