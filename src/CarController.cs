@@ -281,7 +281,6 @@ public class CarController : AbstractController
     {
         Adunion4Unity.Instance.plusLog("CarController.back");
         Adunion4Unity.Instance.HiddenVideoIcon();
-        GameData.IS_IN_GARAGE = false;
         // If the N2O or coin shop panel sits at its shown offset, Back only closes the panels and
         // stays in the garage.
         if (this.carView.titleBar.panelN2OShop.positionOffSetIn == carView.titleBar.panelN2OShop.gameObject.GetComponent<UIAnchor>().pixelOffset
@@ -291,6 +290,7 @@ public class CarController : AbstractController
         }
         else
         {
+            GameData.IS_IN_GARAGE = false;
             this.carView.MoveOut();
             // The short delay lets MoveOut start before the scene is replaced.
             Invoke("BackInvoke", 0.1f);
@@ -471,8 +471,11 @@ public class CarController : AbstractController
 
     void ShowArchive(GameObject btn)
     {
-        // Called with the drawer inactive, this opens the avatar drawer rather than closing it.
-        HideAvatar(null);
+        // HideAvatar opens an inactive drawer, so it is called only to close an active one.
+        if (carView.drawerAvatar.gameObject.active)
+        {
+            HideAvatar(null);
+        }
         Adunion4Unity.Instance.plusLog("CarController.ShowArchive");
         UMengConstant.CheckFirstRankView();
 		ComponentConstant.CreateArchiveDialog(carView.panelMain, this, HideArchive);

@@ -215,8 +215,12 @@ public class MainController : AbstractController {
 
 	void ShowArchive(GameObject btn)
 	{
-		// Closes the avatar drawer first so the achievements dialog does not open over it.
-		HideAvatar (null);
+		// Closes an open avatar drawer first so the achievements dialog does not open over it;
+		// HideAvatar would open an inactive one.
+		if (DrawAvatar.active)
+		{
+			HideAvatar (null);
+		}
 		UMengConstant.CheckFirstRankView ();
 		ComponentConstant.CreateArchiveDialog (mainView.panelMain, this, HideArchive);
 	}
