@@ -20,12 +20,12 @@ public class BuyInfoModel
 
     public static void Buy(BuyInfo info, AbstractController parent, Constant.VoidStringDelegate delAfterSuccessNew, UIEventListener.VoidDelegate delAfterFailNew = null, bool isInnerBuy = false)
     {
-        Adunion4Unity.Instance.plusLog("BuyInfoModel.Buy,id== "+info.Id);
+        Adunion4Unity.Instance.plusLog("BuyInfoModel.Buy,id== "+info?.Id);
         buyInfo = info;
         parentController = parent;
         delAfterSuccess = delAfterSuccessNew;
         delAfterFail = delAfterFailNew;
-        Debug.Log("buyinfo : name :" + info.Name);
+        Debug.Log("buyinfo : name :" + info?.Name);
 
         if (!isInnerBuy)
         {
@@ -38,7 +38,7 @@ public class BuyInfoModel
 
         }
 
-        Debug.Log("delAfterSuccess : " + delAfterSuccess.Method.ToString() + " , delAfterSuccessOriginal : " + delAfterSuccessOriginal.Method.ToString());
+        Debug.Log("delAfterSuccess : " + delAfterSuccess?.Method.ToString() + " , delAfterSuccessOriginal : " + delAfterSuccessOriginal?.Method.ToString());
 
         if (info == null)
         {

@@ -22,6 +22,11 @@ public class ShopTests : GameTest
         Run("tap btnCancel");
         Assert.Null(Find("labelTitle"));
         Assert.Equal((1000, 8), (GameSettings.CountCoin, GameSettings.CountN2O));
+        string got = "none";
+        BuyInfoModel.Buy(null, null, msg => got = msg);
+        Assert.Null(got);
+        BuyInfoModel.Buy(ShopInfoManager.GetShopInfoByShopType(ShopInfoManager.ShopType.SHOP_N2O.ToString())[0].BuyInfo, null, null);
+        Assert.Equal((0, 13), (GameSettings.CountCoin, GameSettings.CountN2O));
     }
 
     [Fact]
