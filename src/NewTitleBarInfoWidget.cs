@@ -204,6 +204,7 @@ public class NewTitleBarInfoWidget : AbstractWidget
 		btnCoin.SetDelegate (HideStore);		
 
 		AudioUtil.PlaySoundEffect (soundMenu);
+		CheckDailyVideoTime ();
 		RefreshGetCoins (GameSettings.DailyFreeCoinsCount);
 		btnCloseShop.gameObject.SetActive (true);
         GameData.IS_STORE_OPEN = true;
@@ -400,13 +401,13 @@ public class NewTitleBarInfoWidget : AbstractWidget
         {
             switch(rewardCoins)
             {
-            case 300:
+            case 1500:
                 Adjust.OnEvent("r9ea0z");
                 break;
-            case 500:
+            case 2000:
                 Adjust.OnEvent("g7je92");
                 break;
-            case 1000:
+            case 2500:
                 Adjust.OnEvent("cg2sbp");
                 break;
             }
@@ -426,15 +427,16 @@ public class NewTitleBarInfoWidget : AbstractWidget
             ToastWidget.Toast (String.Format ("get {0} coins", rewardCoins));
             GameSettings.AddCountCoin (rewardCoins);
             // Each rewarded view counts down from 3. For example, 3 becomes 2 and the offer moves
-            // from 1500 to 2000. Reaching 0 sets the count back to 3.
+            // from 1500 to 2000. The count stays at 0 until CheckDailyVideoTime sets it to 3 on a
+            // later day.
             if (GameSettings.DailyFreeCoinsCount > 0) {
                 GameSettings.DailyFreeCoinsCount -= 1;
                 if (GameSettings.DailyFreeCoinsCount == 0) {
-                    GameSettings.DailyFreeCoinsCount = 3;
+                    GameSettings.DailyFreeCoinsCount = 0;
                     RefreshGetCoins (0);
                 }
             } else {
-                GameSettings.DailyFreeCoinsCount = 3;
+                GameSettings.DailyFreeCoinsCount = 0;
                 RefreshGetCoins (0);
             }
         }

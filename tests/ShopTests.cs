@@ -108,12 +108,12 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void DailyFreeCoinsStepUpAndStartOver()
+    public void DailyFreeCoinsStepUpThenStopUntilTheNextDay()
     {
         LaunchToMenu();
         Run("tap btnCoin");
         int coins = 2000;
-        foreach ((int reward, int left) in new[] { (1500, 2), (2000, 1), (2500, 3) })
+        foreach ((int reward, int left) in new[] { (1500, 2), (2000, 1), (2500, 0) })
         {
             Run("tap btnDailyFreeCoin");
             Assert.Equal("Watch a video to get " + reward + " coins?", Text("labelDetail"));
@@ -122,7 +122,11 @@ public class ShopTests : GameTest
             Assert.Equal((coins, left), (GameSettings.CountCoin, GameSettings.DailyFreeCoinsCount));
             Assert.Equal(coins.ToString(), Text("btnCoin"));
         }
-        Run("tap btnDailyFreeCoin");
+        Assert.Equal("BgShopVideoGray", Find("btnDailyFreeCoin").GetComponent<LabelButtonWidget>().imgBG.spriteName);
+        Run("tap btnCloseShop", "tap btnCoin", "tap btnDailyFreeCoin");
+        Assert.Null(Find("labelDetail"));
+        GameSettings.SignInDataTime = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+        Run("tap btnCloseShop", "tap btnCoin", "tap btnDailyFreeCoin");
         Assert.Equal("Watch a video to get 1500 coins?", Text("labelDetail"));
     }
 
