@@ -116,6 +116,8 @@ public class OnlineTests : GameTest
         Run("wait 0.1");
         EntityAwardRankResult mine = AwardRankManager.CurrentEntity.awardList.Single(a => a.isUser == true);
         Assert.Equal(("5000 coins", 1), (mine.award, mine.matchNo.Value));
+        Call<object>(cb => Online.UploadMatchRecode(cb, 0, 0, 10.03f));
+        Assert.Equal(1003, ((RequestUploadAwardRankRecode)request).matchTime);
     }
 
     [Fact]
