@@ -50,8 +50,8 @@ public class MainView : AbstractView
     public GameObject logoSmall;
 	void Start(){
 
-        // The online button starts hidden, but UpdateBtnVideo runs every frame, so it is shown
-        // again while ShouldShowFreeCoins returns true.
+        // The online button starts hidden; UpdateBtnVideo runs every frame and shows it again
+        // while ShouldShowFreeCoins returns true, unless the user is blacklisted.
         btnOnline.gameObject.SetActive(false);
 		btnAbout.SetDelegate (delAbout);
 		btnAbout.SetLabel (246);
@@ -135,7 +135,7 @@ public class MainView : AbstractView
 	/// </summary>
 	public void UpdateBtnVideo()
 	{
-		if (ShouldShowFreeCoins())
+		if (ShouldShowFreeCoins() && !OnlineSettings.IsBlackUser())
 		{
 			if (!btnOnline.gameObject.activeSelf)
 			{

@@ -201,6 +201,7 @@ public class OnlineTests : GameTest
         Assert.True(OnlineSettings.IsBlackUser());
         GameSettings.HeroName = "Zed";
         LaunchToMenu();
+        Assert.Null(Find("btnOnline"));
         Assert.Equal("Player", Call<ResponseUserQuery>(cb => Online.ListUsers(new RequestQueryBase(), cb)).userList.Single().name);
     }
 
