@@ -28,6 +28,7 @@ public class SwitchScaleWidget : AbstractWidget
     private Vector3? posEnd;
     private Vector3 posOffset;
     private Vector3? posInit;
+    private Vector3? posRest;
 
     public bool scaleAble = true;
 
@@ -90,9 +91,9 @@ public class SwitchScaleWidget : AbstractWidget
     /// </summary>
     /// <value>The scale.</value>
     public Vector3? Scale {
-        // Starts a new animation from the current scale. elapsed is not reset here; it only
-        // returns to 0 when an animation finishes.
+        // Starts a new animation from the current scale, from its beginning.
         set {
+            elapsed = 0f;
             scale = value;
             scaleStart = transform.localScale;
             scaleOffset = scale.Value - scaleStart.Value;
@@ -112,9 +113,9 @@ public class SwitchScaleWidget : AbstractWidget
 
         if (posInit != null) {
             posStart = posInit;
-            // The current position is taken as the resting target, so In must be called while the
-            // node is at rest. It then jumps to posInit and eases back.
-            posEnd = transform.localPosition;
+            // The position at the first In is kept as the resting target, so that In must be
+            // called while the node is at rest. It then jumps to posInit and eases back.
+            posEnd = posRest ?? (posRest = transform.localPosition);
             posOffset = posEnd.Value - posStart.Value;
             transform.localPosition = posStart.Value;
         }

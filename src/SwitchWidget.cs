@@ -113,6 +113,7 @@ public class SwitchWidget : AbstractWidget
     /// <value>The pos.</value>
     public Vector3? Pos {
         set {
+            elapsed = 0f;
             pos = value;
             posStart = transform.localPosition;
             posOffset = pos.Value - posStart.Value;

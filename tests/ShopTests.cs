@@ -84,6 +84,12 @@ public class ShopTests : GameTest
         Run("tap btnCloseShop");
         Assert.False(GameData.IS_STORE_OPEN);
         Assert.Equal(Vector3.zero, store.localScale);
+        Vector3 rest = store.localPosition;
+        store.GetComponent<SwitchScaleWidget>().PosInit = rest + new Vector3(0, -100, 0);
+        Run("tap btnCoin", "tap btnCloseShop");
+        Assert.Equal(rest + new Vector3(0, -100, 0), store.localPosition);
+        Run("tap btnCoin");
+        Assert.Equal(rest, store.localPosition);
     }
 
     [Fact]
