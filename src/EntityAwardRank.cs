@@ -47,7 +47,7 @@ public class EntityAwardRank {
             for (int j = i; j < GetEntityAwardRankResultNum(); j++)
             {
                 if ((awardList[i].matchNo > awardList[j].matchNo && awardList[j].matchNo != 0 && awardList[j].isUser == true && awardList[i].isUser == true) ||
-                    (awardList[i].isUser != null && awardList[i].isUser == true))
+                    (awardList[i].isUser != null && awardList[i].isUser == true && awardList[j].isUser != true))
                 {
                     EntityAwardRankResult er = awardList[i];
                     awardList[i] = awardList[j];
