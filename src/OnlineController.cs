@@ -320,7 +320,7 @@ public class OnlineController : MonoBehaviour
         request.carPaint = CarInfoManager.GetCurrentCarInfo().GetCurrentSelectedPaint().GID;
         request.crashCount = crashCount;
         // Race time in hundredths of a second: 12.345 rounds to 12.35 (Math.Round uses banker's
-        // rounding), giving 1235; the product is rounded too, as 40.29 * 100 is 4028.999... in binary.
+        // rounding), giving 1235; the product is rounded too, as 10.03 * 100 is 1002.999... in binary.
         request.matchTime = ((int)Math.Round(Math.Round(recode, 2) * 100));
         request.n2oCount = n2oCount;
         request.phoneNum = GameSettings.PhoneNumber;

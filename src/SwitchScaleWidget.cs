@@ -113,7 +113,7 @@ public class SwitchScaleWidget : AbstractWidget
 
         if (posInit != null) {
             posStart = posInit;
-            // The position at the first In is kept as the resting target, so that In must be
+            // The position at the first In is kept as the resting target, so the first In must be
             // called while the node is at rest. It then jumps to posInit and eases back.
             posEnd = posRest ?? (posRest = transform.localPosition);
             posOffset = posEnd.Value - posStart.Value;
