@@ -67,6 +67,7 @@ public class NewTitleBarInfoWidget : AbstractWidget
     private void Awake ()
     {
         Adunion4Unity.Instance.plusLog("NewTitleBarInfoWidget.Awake");
+        CheckDailyVideoTime ();
         InitStore ();
         InitArchivement ();
         UpdateData ();
@@ -204,7 +205,6 @@ public class NewTitleBarInfoWidget : AbstractWidget
 		btnCoin.SetDelegate (HideStore);		
 
 		AudioUtil.PlaySoundEffect (soundMenu);
-		CheckDailyVideoTime ();
 		RefreshGetCoins (GameSettings.DailyFreeCoinsCount);
 		btnCloseShop.gameObject.SetActive (true);
         GameData.IS_STORE_OPEN = true;

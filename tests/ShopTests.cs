@@ -132,7 +132,8 @@ public class ShopTests : GameTest
         Run("tap btnCloseShop", "tap btnCoin", "tap btnDailyFreeCoin");
         Assert.Null(Find("labelDetail"));
         GameSettings.SignInDataTime = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
-        Run("tap btnCloseShop", "tap btnCoin", "tap btnDailyFreeCoin");
+        Launch();
+        Run("tap btnConfirm", "tap btnCoin", "tap btnDailyFreeCoin");
         Assert.Equal("Watch a video to get 1500 coins?", Text("labelDetail"));
     }
 
