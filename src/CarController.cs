@@ -192,7 +192,7 @@ public class CarController : AbstractController
 			LevelConfig config = RaceConfig.GetLevelConfig(levelInfo, heroInfo, AwardRankManager.CurrentAIInfo, AwardRankManager.CurrentEntity);
 			// The racer count is the AI list plus one for the player; the normal path uses the
 			// same rule.
-			RaceGhostManager.StartNornalLevel(config, heroInfo, AwardRankManager.CurrentAIInfo.aiList.Count + 1);
+			RaceGhostManager.StartNormalLevel(config, heroInfo, AwardRankManager.CurrentAIInfo.aiList.Count + 1);
 			return;
 		}
 		
@@ -248,7 +248,7 @@ public class CarController : AbstractController
 
         VehicleInfo heroInfo = new VehicleInfo(true, GameSettings.HeroName, GameSettings.HeroHead, CarInfoManager.GetCurrentCarInfo());
         LevelConfig config = RaceConfig.GetLevelConfig(levelInfo, heroInfo);
-        RaceGhostManager.StartNornalLevel(config, heroInfo, aiInfos.Length + 1);
+        RaceGhostManager.StartNormalLevel(config, heroInfo, aiInfos.Length + 1);
     }
     
     #endregion

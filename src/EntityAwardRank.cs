@@ -231,13 +231,13 @@ public class EntityAwardRank {
         
         return false;
     }
-    public string GetHightestAward()
+    public string GetHighestAward()
     {
 		// Throws when awardList is null or empty.
 		return awardList[0].award;
     }
     //刷新该赛事的所有奖励
-    public void RefershAwardList(List<EntityAwardRankResult> al)
+    public void RefreshAwardList(List<EntityAwardRankResult> al)
     {
         // awardList must already exist; the entries are copied in by reference.
         awardList.Clear();

@@ -10,7 +10,7 @@ public class GameStart : MonoBehaviour
         if (!GameSettings.IsDemoLevelFinished)
         {
             LevelInfoManager.SetSelectedLevelInfo(0);
-            MainController.StartFisrtLevel();
+            MainController.StartFirstLevel();
         }
         else
         {

@@ -65,7 +65,7 @@ public class MainController : AbstractController {
         if (isFirstIn && GameSettings.IsDemoLevelFinished)
         {
             // The car is built far off screen at x = -1000000, out of camera view.
-            CarFacotry.CreateViewCar(CarInfoManager.GetCurrentCarInfo().Alias, new Vector3(-1000000, 0, 0), Quaternion.identity);
+            CarFactory.CreateViewCar(CarInfoManager.GetCurrentCarInfo().Alias, new Vector3(-1000000, 0, 0), Quaternion.identity);
             PlatformUtil.QX_ShowInterstitial("home");
         }
         Adunion4Unity.Instance.plusLog("MainController.Awake");
@@ -463,14 +463,14 @@ public class MainController : AbstractController {
     /// Does nothing after the demo level is finished. The race count is the AI cars plus one for
     /// the player.
     /// </summary>
-    public static void StartFisrtLevel()
+    public static void StartFirstLevel()
     {
         if (!GameSettings.IsDemoLevelFinished)
         {
             LevelInfo levelInfo = LevelInfoManager.GetLevelInfoByLevelId(0);
             AIInfo[] aiInfos = AIInfoManager.GetAIInfosByLevelId(levelInfo.Id);
             VehicleInfo userInfo = new VehicleInfo(true, GameSettings.HeroName, GameSettings.HeroHead, CarInfoManager.GetCarInfoById(0));
-            RaceGhostManager.StartNornalLevel(RaceConfig.GetLevelConfig(levelInfo, userInfo), userInfo, aiInfos.Length + 1);
+            RaceGhostManager.StartNormalLevel(RaceConfig.GetLevelConfig(levelInfo, userInfo), userInfo, aiInfos.Length + 1);
         }
     }
     /**

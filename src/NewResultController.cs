@@ -112,7 +112,7 @@ public class NewResultController : AbstractController
         VehicleInfo heroVehicle = new VehicleInfo(true, GameSettings.HeroName, GameSettings.HeroHead, CarInfoManager.GetCurrentCarInfo(), null);
         AIInfo[] aiInfos = AIInfoManager.GetAIInfosByLevelId(current.Id);
 
-        RaceGhostManager.StartNornalLevel(RaceConfig.GetLevelConfig(current, heroVehicle), heroVehicle, aiInfos.Length + 1, true);
+        RaceGhostManager.StartNormalLevel(RaceConfig.GetLevelConfig(current, heroVehicle), heroVehicle, aiInfos.Length + 1, true);
     }
 
     private void Init(RaceRegister[] registers)
@@ -386,7 +386,7 @@ public class NewResultController : AbstractController
         if (PlatformUtil.QX_HasVideo())
         {
             Adunion4Unity.Instance.ShowVideoAd("20");
-            AdVedioCallBack.Instance.SetCallback(videoCallbackkCommom);
+            AdVedioCallBack.Instance.SetCallback(videoCallbackCommon);
         }
     }
 
@@ -418,7 +418,7 @@ public class NewResultController : AbstractController
     /// <summary>
     /// 视频回调
     /// </summary>
-    public void videoCallbackkCommom()
+    public void videoCallbackCommon()
     {
         OnVideoClosed("true");
     }

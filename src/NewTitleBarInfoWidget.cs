@@ -414,7 +414,7 @@ public class NewTitleBarInfoWidget : AbstractWidget
 
             Adunion4Unity.Instance.ShowVideoAd("25");
             // The callback reports success through OnVideoClosed("true").
-            AdVedioCallBack.Instance.SetCallback(videoCallbackkCommom);
+            AdVedioCallBack.Instance.SetCallback(videoCallbackCommon);
         }
     }
 
@@ -514,7 +514,7 @@ public class NewTitleBarInfoWidget : AbstractWidget
     /// <summary>
     /// Marks the video as fully watched.
     /// </summary>
-    public void videoCallbackkCommom()
+    public void videoCallbackCommon()
     {
         OnVideoClosed ("true");
     }

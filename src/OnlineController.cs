@@ -411,7 +411,7 @@ public class OnlineController : MonoBehaviour
 
     public void ListMatchRank(object request, Constant.VoidObjectDelegate onRequestCallback)
     {
-        StartCoroutine(RequestServerEnumerator<ResponseAwarkRankQuery>(InterfaceEnum.matchRank, request, onRequestCallback));
+        StartCoroutine(RequestServerEnumerator<ResponseAwardRankQuery>(InterfaceEnum.matchRank, request, onRequestCallback));
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ public class RaceGhostManager
     public static LevelConfig config;
     public static int racerCount;
 
-    public static void StartNornalLevel(LevelConfig levelConfig, VehicleInfo heroInfo, int count, bool isNextLevel = false)
+    public static void StartNormalLevel(LevelConfig levelConfig, VehicleInfo heroInfo, int count, bool isNextLevel = false)
     {
         config = levelConfig;
         racerCount = count;

@@ -108,7 +108,7 @@ public class OnlineTests : GameTest
         Assert.Equal(new[] { "Blaze", "Viper", "Comet" }, AwardRankManager.CurrentAIInfo.aiList.Select(a => a.aiName));
         Assert.Equal(1, Call<ResponseAwardRankRecode>(cb => Online.UploadMatchRecode(cb, 2, 1, 12.345f)).matchNo);
         Assert.Equal(1235, ((RequestUploadAwardRankRecode)request).matchTime);
-        EntityRecord record = Call<ResponseAwarkRankQuery>(cb => Online.ListMatchRank(new RequestAIInfoQuery { matchId = 1 }, cb)).recordList.Single();
+        EntityRecord record = Call<ResponseAwardRankQuery>(cb => Online.ListMatchRank(new RequestAIInfoQuery { matchId = 1 }, cb)).recordList.Single();
         Assert.Equal(("Player", 1235, 2, 1), (record.name, record.t.Value, record.n2o.Value, record.crash.Value));
         Assert.Equal((int)OnlineController.Error.RESULT_MATCH_FINISHED, Call<ResponseQueryBase>(Online.UploadGetAwardInfo).result);
         Assert.Equal(2, Call<ResponseAwardRankUpdate>(Online.ListAwardRankUpdate).matchQueryResp.matchList.Count);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CarFacotry
+public class CarFactory
 {
     /// <summary>
     /// Places a car model, named by its alias, in the scene.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// An event's results, best first.
 /// </summary>
-public class ResponseAwarkRankQuery : ResponseQueryBase
+public class ResponseAwardRankQuery : ResponseQueryBase
 {
     public List<EntityRecord> recordList { get; set; }
 }
