@@ -184,7 +184,7 @@ public class CarController : AbstractController
 			AudioUtil.PlaySoundEffect(this.carView.soundContinue);
 
             UMengConstant.CheckFirstClickLoading();
-			LevelInfoMatch levelInfo = new LevelInfoMatch(63, 20001, AwardRankManager.CurrentEntity.matchId.Value, 0, AwardRankManager.CurrentEntity.GetTrackInfo().Id, AwardRankManager.CurrentEntity.trackDir.Value, AwardRankManager.CurrentEntity.trackLap.Value, (int)EntityAwardRank.GetUserRecode(AwardRankManager.CurrentEntity.matchId.Value));
+			LevelInfoMatch levelInfo = new LevelInfoMatch(63, 20001, AwardRankManager.CurrentEntity.matchId.Value, 0, AwardRankManager.CurrentEntity.GetTrackInfo().Id, AwardRankManager.CurrentEntity.trackDir.Value, AwardRankManager.CurrentEntity.trackLap.Value, (int)EntityAwardRank.GetUserRecord(AwardRankManager.CurrentEntity.matchId.Value));
 			//设置场景信息，后期会用这些数据承载当前信息
             RaceGhostManager.currentLevelInfo = levelInfo;
 

@@ -164,11 +164,11 @@ public class EntityAwardRank {
         PlayerPrefs.SetInt(this.matchId + " " + index, value);
     }
 
-    public static void SetUserRecode(int mid, float value)
+    public static void SetUserRecord(int mid, float value)
     {
         PlayerPrefs.SetFloat(mid + " " + InterfaceEnum.writeRecode, value);
     }
-    public static float GetUserRecode(int mid)
+    public static float GetUserRecord(int mid)
     {
         // -1 means no record has been saved for this event.
         return PlayerPrefs.GetFloat(mid + " " + InterfaceEnum.writeRecode, -1);

@@ -26,7 +26,7 @@ public class OnlineController : MonoBehaviour
         SERVER_ERROR = 1,
         NETWORK_ERROR = 2,
         COIN_LACK_ERROR = 3,
-        RECODE_FILE_NO_EXIT = 4,
+        RECORD_FILE_NOT_EXIST = 4,
     }
 
     /// <summary>
@@ -309,9 +309,9 @@ public class OnlineController : MonoBehaviour
         StartCoroutine(RequestServerEnumerator<ResponseAIInfo>(InterfaceEnum.matchStart, request, onRequestCallback));
     }
 
-    public void UploadMatchRecode(Constant.VoidObjectDelegate onRequestCallback, int n2oCount, int crashCount, float recode)
+    public void UploadMatchRecord(Constant.VoidObjectDelegate onRequestCallback, int n2oCount, int crashCount, float record)
     {
-        RequestUploadAwardRankRecode request = new RequestUploadAwardRankRecode();
+        RequestUploadAwardRankRecord request = new RequestUploadAwardRankRecord();
         request.matchId = AwardRankManager.CurrentEntity.matchId;
         request.protocolVer = GameSettings.ProtocolVer;
         request.userId = OnlineSettings.UserID;
@@ -321,12 +321,12 @@ public class OnlineController : MonoBehaviour
         request.crashCount = crashCount;
         // Race time in hundredths of a second: 12.345 rounds to 12.35 (Math.Round uses banker's
         // rounding), giving 1235; the product is rounded too, as 10.03 * 100 is 1002.999... in binary.
-        request.matchTime = ((int)Math.Round(Math.Round(recode, 2) * 100));
+        request.matchTime = ((int)Math.Round(Math.Round(record, 2) * 100));
         request.n2oCount = n2oCount;
         request.phoneNum = GameSettings.PhoneNumber;
         request.realName = GameSettings.RealName;
         request.userName = GameSettings.HeroName;
-        StartCoroutine(RequestServerEnumerator<ResponseAwardRankRecode>(InterfaceEnum.matchFinish, request, onRequestCallback));
+        StartCoroutine(RequestServerEnumerator<ResponseAwardRankRecord>(InterfaceEnum.matchFinish, request, onRequestCallback));
     }
 
     string PLAYBACK_UPLOAD_FILE_NAME = "recode.z7";
@@ -335,8 +335,8 @@ public class OnlineController : MonoBehaviour
     // GAME_SERVER_HOST, when set, names the machine that serves in place of the URLs' host.
     static string SERVER_HOST = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "game.example";
     static string SERVER_PRE = "http://game.example:9814/d2/".Replace("game.example", SERVER_HOST);
-    static string POST_URL_RECODE = "http://game.example:8666/D2-replay_fo/replay?matchId={0}&userId={1}&fileName={2}".Replace("game.example", SERVER_HOST);
-    static string GET_URL_RECODE = "http://game.example:8664/replay_fo/{0}/{1}".Replace("game.example", SERVER_HOST);
+    static string POST_URL_RECORD = "http://game.example:8666/D2-replay_fo/replay?matchId={0}&userId={1}&fileName={2}".Replace("game.example", SERVER_HOST);
+    static string GET_URL_RECORD = "http://game.example:8664/replay_fo/{0}/{1}".Replace("game.example", SERVER_HOST);
 
     /// <summary>
     /// Reads the compressed replay whole into memory and posts it as form field "recode"; the match
@@ -349,7 +349,7 @@ public class OnlineController : MonoBehaviour
         Stream s = file.OpenRead();
         if (s == null)
         {
-            FireCallback(null, null, Error.RECODE_FILE_NO_EXIT);
+            FireCallback(null, null, Error.RECORD_FILE_NOT_EXIST);
             yield break;
         }
         byte[] bytes = new byte[file.Length];
@@ -361,7 +361,7 @@ public class OnlineController : MonoBehaviour
         int? curUserId = OnlineSettings.UserID;
         int? curMatchid = AwardRankManager.CurrentEntity.matchId;
 
-        string url = string.Format(POST_URL_RECODE, curMatchid, curUserId, fileName);
+        string url = string.Format(POST_URL_RECORD, curMatchid, curUserId, fileName);
         
         WWW request = new WWW(url, formData);
         // Polls once per frame until the upload finishes.
@@ -382,9 +382,9 @@ public class OnlineController : MonoBehaviour
     }
     /// <summary>
     /// Compresses the replay at Playback.Filepath into Playback.UploadPath, then uploads it; a
-    /// missing source reports RECODE_FILE_NO_EXIT at once.
+    /// missing source reports RECORD_FILE_NOT_EXIST at once.
     /// </summary>
-    public void UploadRecodeFile(Constant.VoidObjectDelegate onRequestCallback, string filename)
+    public void UploadRecordFile(Constant.VoidObjectDelegate onRequestCallback, string filename)
     {      
         currentRequestCallback = onRequestCallback;
         fileName = filename;
@@ -392,7 +392,7 @@ public class OnlineController : MonoBehaviour
         FileInfo srcFile = new FileInfo(Playback.Filepath);
         if (!srcFile.Exists)
         {
-            FireCallback(null, null, Error.RECODE_FILE_NO_EXIT);
+            FireCallback(null, null, Error.RECORD_FILE_NOT_EXIST);
             return;
         }
 
@@ -462,7 +462,7 @@ public class OnlineController : MonoBehaviour
         currentRequestCallback = onRequestCallback;
         // Value throws if the current match has no ID.
         int mid = AwardRankManager.CurrentEntity.matchId.Value;
-        string filePath = string.Format(GET_URL_RECODE, mid, name);
+        string filePath = string.Format(GET_URL_RECORD, mid, name);
         
         Debug.Log("file url:" + filePath);
         
@@ -607,7 +607,7 @@ public class OnlineController : MonoBehaviour
     }
 
     /// <summary>
-    /// Codes not listed, including 0 and RECODE_FILE_NO_EXIT, all get string 211.
+    /// Codes not listed, including 0 and RECORD_FILE_NOT_EXIST, all get string 211.
     /// </summary>
     public string GetOnlineErrorMsg(int error)
     {

@@ -95,13 +95,13 @@ public class ModelTests : GameTest
         Assert.Equal(new[] { 2500, 10 }, new[] { GameSettings.CountCoin, GameSettings.CountN2O });
         Assert.False(CarInfoData.datas[7].IsLocked || PaintInfoManager.GetPaintList(5)[3].IsLocked);
         Assert.True(Logged("Toast: 500 coins") && Logged("Toast: LaFerrari is yours."));
-        Assert.Equal(-1, EntityAwardRank.GetUserRecode(7));
-        EntityAwardRank.SetUserRecode(7, 61.5f);
+        Assert.Equal(-1, EntityAwardRank.GetUserRecord(7));
+        EntityAwardRank.SetUserRecord(7, 61.5f);
         EntityAwardRank.SetUserCarGid(7, 30003);
         EntityAwardRank.SetUserN2oCount(7, 4);
         EntityAwardRank.SetUserCrashCount(7, 2);
         Launch();
-        Assert.Equal(61.5f, EntityAwardRank.GetUserRecode(7));
+        Assert.Equal(61.5f, EntityAwardRank.GetUserRecord(7));
         Assert.Equal(new[] { 30003, 4, 2, -1 }, new[] { EntityAwardRank.GetUserCarGid(7), EntityAwardRank.GetUserN2oCount(7), EntityAwardRank.GetUserCrashCount(7), EntityAwardRank.GetUserCarGid(8) });
     }
 

@@ -106,8 +106,8 @@ public class OnlineTests : GameTest
         Online.GetMatchStartInfo(AwardRankManager.OnGetMatchStartInfo);
         Run("wait 0.1");
         Assert.Equal(new[] { "Blaze", "Viper", "Comet" }, AwardRankManager.CurrentAIInfo.aiList.Select(a => a.aiName));
-        Assert.Equal(1, Call<ResponseAwardRankRecode>(cb => Online.UploadMatchRecode(cb, 2, 1, 12.345f)).matchNo);
-        Assert.Equal(1235, ((RequestUploadAwardRankRecode)request).matchTime);
+        Assert.Equal(1, Call<ResponseAwardRankRecord>(cb => Online.UploadMatchRecord(cb, 2, 1, 12.345f)).matchNo);
+        Assert.Equal(1235, ((RequestUploadAwardRankRecord)request).matchTime);
         EntityRecord record = Call<ResponseAwardRankQuery>(cb => Online.ListMatchRank(new RequestAIInfoQuery { matchId = 1 }, cb)).recordList.Single();
         Assert.Equal(("Player", 1235, 2, 1), (record.name, record.t.Value, record.n2o.Value, record.crash.Value));
         Assert.Equal((int)OnlineController.Error.RESULT_MATCH_FINISHED, Call<ResponseQueryBase>(Online.UploadGetAwardInfo).result);
@@ -116,8 +116,8 @@ public class OnlineTests : GameTest
         Run("wait 0.1");
         EntityAwardRankResult mine = AwardRankManager.CurrentEntity.awardList.Single(a => a.isUser == true);
         Assert.Equal(("5000 coins", 1), (mine.award, mine.matchNo.Value));
-        Call<object>(cb => Online.UploadMatchRecode(cb, 0, 0, 10.03f));
-        Assert.Equal(1003, ((RequestUploadAwardRankRecode)request).matchTime);
+        Call<object>(cb => Online.UploadMatchRecord(cb, 0, 0, 10.03f));
+        Assert.Equal(1003, ((RequestUploadAwardRankRecord)request).matchTime);
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class OnlineTests : GameTest
         Run("wait 0.1");
         byte[] replay = Enumerable.Range(0, 5000).Select(i => (byte)(i % 7)).ToArray();
         File.WriteAllBytes(Playback.Filepath, replay);
-        Call<object>(cb => Online.UploadRecodeFile(cb, "r1"));
+        Call<object>(cb => Online.UploadRecordFile(cb, "r1"));
         Assert.Equal(0, error);
         int size = (int)new FileInfo(Playback.UploadPath).Length;
         Assert.InRange(size, 14, 500);
@@ -146,10 +146,10 @@ public class OnlineTests : GameTest
         Online.ListAwardRank(AwardRankManager.OnListAwardRank);
         Run("wait 0.1");
         File.Delete(Playback.Filepath);
-        Call<object>(cb => Online.UploadRecodeFile(cb, "r1"));
-        Assert.Equal((int)OnlineController.Error.RECODE_FILE_NO_EXIT, error);
+        Call<object>(cb => Online.UploadRecordFile(cb, "r1"));
+        Assert.Equal((int)OnlineController.Error.RECORD_FILE_NOT_EXIST, error);
         File.WriteAllBytes(Playback.Filepath, new byte[100]);
-        Call<object>(cb => Online.UploadRecodeFile(cb, "r1"));
+        Call<object>(cb => Online.UploadRecordFile(cb, "r1"));
         int size = (int)new FileInfo(Playback.UploadPath).Length;
         Call<object>(cb => Online.GetReplayFile("r1", size + 1, cb), 5.9f);
         Assert.Null(error);

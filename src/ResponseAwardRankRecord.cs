@@ -1,7 +1,7 @@
 /// <summary>
 /// matchNo is the player's place in the event, from 1.
 /// </summary>
-public class ResponseAwardRankRecode : ResponseQueryBase
+public class ResponseAwardRankRecord : ResponseQueryBase
 {
     public int? matchNo { get; set; }
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// A ranked event result; matchTime is in hundredths of a second.
 /// </summary>
-public class RequestUploadAwardRankRecode
+public class RequestUploadAwardRankRecord
 {
     public int? carId { get; set; }
     public int? carLevel { get; set; }
