@@ -49,7 +49,7 @@ public class BuyInfoModel
             return;
         }
 
-        if ((info.TypeCurrency == 0) && (!Payment.NeedShowConfirmDialog()))
+        if ((info.TypeCurrency == TypeInfoData.T_RMB) && (!Payment.NeedShowConfirmDialog()))
         {
             Pay();
             return;
@@ -72,7 +72,7 @@ public class BuyInfoModel
 		int payCode = 0;
         int cost = buyInfo.Currency;
 
-        if (buyInfo.TypeCurrency == 1)
+        if (buyInfo.TypeCurrency == TypeInfoData.T_COIN)
         {
             isPaySuccess = GameSettings.SubCountCoin(cost);
             if (!isPaySuccess)
@@ -84,7 +84,7 @@ public class BuyInfoModel
                 UMengConstant.Buy(buyInfo.Name, 1, cost);
             }
         }
-        else if (buyInfo.TypeCurrency == 0)
+        else if (buyInfo.TypeCurrency == TypeInfoData.T_RMB)
         {
             Pay();
             return;
@@ -162,7 +162,7 @@ public class BuyInfoModel
 
 			if (delAfterSuccess != null)
 			{
-				if (buyInfo.TypeCurrency == 1)
+				if (buyInfo.TypeCurrency == TypeInfoData.T_COIN)
 				{
 					UMengConstant.OnEvent("Exchange", buyInfo.GID.ToString());
 				}
@@ -195,7 +195,7 @@ public class BuyInfoModel
             }
 			else
 			{
-				if (buyInfoOriginal.TypeCurrency == 0)
+				if (buyInfoOriginal.TypeCurrency == TypeInfoData.T_RMB)
 				{                    
 					ShowDialogRMBFailed(payCode, buyInfoOriginal);					
 				}

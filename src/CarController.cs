@@ -309,7 +309,7 @@ public class CarController : AbstractController
         else if (entry == (int)EntryEnum.result)
         {
             // Chapter 9 levels return to scene id 2, other chapters to scene id 0.
-            if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == 9)
+            if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == LevelInfoManager.EXAM_CHAPTER)
             {
                 SceneConstant.ReplaceScene(this, 1, 2);
             }

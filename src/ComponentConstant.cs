@@ -25,7 +25,7 @@ public class ComponentConstant
 
     public static string GetPriceText(BuyInfo info)
     {
-        return info.TypeCurrency == 0 ? string.Format("${0:F2}", info.Currency / 100f) : string.Format(i18n.GetString(459), info.Currency);
+        return info.TypeCurrency == TypeInfoData.T_RMB ? string.Format("${0:F2}", info.Currency / 100f) : string.Format(i18n.GetString(459), info.Currency);
     }
 
     public static DialogCommonController CreateDialog(GameObject parent, AbstractController controller, string title, string detail, UIEventListener.VoidDelegate confirm, UIEventListener.VoidDelegate cancel, string confirmLabel = null, string cancelLabel = null)

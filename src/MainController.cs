@@ -276,8 +276,8 @@ public class MainController : AbstractController {
 		UMengConstant.CheckFirstGarageView ();
 		// Both entry fields are set before the scene change so the garage knows it was opened from
 		// the main menu.
-		CarController.entry = 0;
-    	CarView.entry = 1;
+		CarController.entry = (int)CarController.EntryEnum.main;
+    	CarView.entry = CarView.ENTRY_MAIN;
         UMengConstant.CheckFirstClickCar();
 		SceneConstant.isAwardRank = false;
 		SceneConstant.ShowCommonScene (1);

@@ -42,7 +42,7 @@ public class NewResultController : AbstractController
 
     private void BackToCarView(GameObject button)
     {
-        CarController.entry = 3;
+        CarController.entry = (int)CarController.EntryEnum.result;
         SceneConstant.ShowCommonScene(1);        
     }
 
@@ -57,7 +57,7 @@ public class NewResultController : AbstractController
         }
         else
         {
-            if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == 9)
+            if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == LevelInfoManager.EXAM_CHAPTER)
             {
                
                 SceneConstant.ShowCommonScene(2);
@@ -80,7 +80,7 @@ public class NewResultController : AbstractController
     {
         Remove();
         Destroy(gameObject);
-        if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == 9)
+        if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == LevelInfoManager.EXAM_CHAPTER)
         {
             LevelInfoManager.BuyExam(LevelInfoManager.GetSelectedLevelInfo().Id);
         }
@@ -89,7 +89,7 @@ public class NewResultController : AbstractController
 
     private void Retry(GameObject button)
     {
-        if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == 9)
+        if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == LevelInfoManager.EXAM_CHAPTER)
         {
             BuyInfoModel.Buy(LevelInfoManager.GetSelectedLevelInfo().TicketInfo.BuyInfo, this, RetrySuccess, null);
         }
@@ -139,7 +139,7 @@ public class NewResultController : AbstractController
     private void UpdateResultUMeng()
     {
         LevelInfo current = LevelInfoManager.GetSelectedLevelInfo();
-        if (current.ChapterId == 9 || current.ChapterId == 0)
+        if (current.ChapterId == LevelInfoManager.EXAM_CHAPTER || current.ChapterId == 0)
         {
             string flag = "FPSR" + current.GID;
             if (PlayerPrefs.GetInt(flag, 0) == 0)
@@ -161,7 +161,7 @@ public class NewResultController : AbstractController
 
         LevelInfo current = LevelInfoManager.GetSelectedLevelInfo();
         Adjust.EndLevel(current.Id);
-        if (current.ChapterId != 9)
+        if (current.ChapterId != LevelInfoManager.EXAM_CHAPTER)
         {
             if(current.Id == 0)
             {
@@ -223,7 +223,7 @@ public class NewResultController : AbstractController
                     if (hero.standing < 3)
                     {
                         isWinner = true;
-                        if (current.ChapterId != 9)
+                        if (current.ChapterId != LevelInfoManager.EXAM_CHAPTER)
                         {
                             star = 3 - hero.standing;
                             if (current.UnlockStars == 0)
@@ -237,7 +237,7 @@ public class NewResultController : AbstractController
                     if (hero.finishedStatus == 0)
                     {
                         isWinner = true;
-                        if (current.ChapterId != 9)
+                        if (current.ChapterId != LevelInfoManager.EXAM_CHAPTER)
                         {
                             if (hero.totalTime < current.TimeLimitPassStandard[0])
                             {
@@ -263,7 +263,7 @@ public class NewResultController : AbstractController
                     if (hero.finishedStatus == 0 && hero.standing < 2 )
                     {
                         isWinner = true;
-                        if (current.ChapterId != 9)
+                        if (current.ChapterId != LevelInfoManager.EXAM_CHAPTER)
                         {
                             star = 3 - hero.standing;
                             if (current.UnlockStars == 0)
@@ -275,7 +275,7 @@ public class NewResultController : AbstractController
                     break;
             }
 
-            if (current.ChapterId == 9)
+            if (current.ChapterId == LevelInfoManager.EXAM_CHAPTER)
             {
                 if (hero.standing != 0)
                 {
@@ -300,7 +300,7 @@ public class NewResultController : AbstractController
 
 			if (isWinner)
 			{
-                if(current.ChapterId == 9)
+                if(current.ChapterId == LevelInfoManager.EXAM_CHAPTER)
 				{
                     ViewOnline.CurrentExam = current.Id;
                 }
@@ -356,7 +356,7 @@ public class NewResultController : AbstractController
 
     private void ShowOnlineView(GameObject go)
     {
-        if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == 9)
+        if (LevelInfoManager.GetSelectedLevelInfo().ChapterId == LevelInfoManager.EXAM_CHAPTER)
         {
             ViewOnline.Show(null, resultView.parentPan, ViewOnline.TabEnum.Exam, ViewOnline.CurrentLevel, LevelInfoManager.GetSelectedLevelInfo().Id);
         }

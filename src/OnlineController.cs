@@ -613,39 +613,39 @@ public class OnlineController : MonoBehaviour
     {
         string errmsg = string.Empty;
 
-        if (error == -6)
+        if (error == (int)Error.RESULT_ALREADY_AWARD)
         {
             errmsg = i18n.GetString(204);
         }
-        else if (error == -5)
+        else if (error == (int)Error.RESULT_NO_MATCH)
         {
             errmsg = i18n.GetString(205);
         }
-        else if (error == -4)
+        else if (error == (int)Error.RESULT_MATCH_FINISHED)
         {
             errmsg = i18n.GetString(206);
         }
-        else if (error == -3)
+        else if (error == (int)Error.RESULT_INVALID_MATCHID)
         {
             errmsg = i18n.GetString(207);
         }
-        else if (error == -2)
+        else if (error == (int)Error.RESULT_INVALID_USERID)
         {
             errmsg = i18n.GetString(208);
         }
-        else if (error == -1)
+        else if (error == (int)Error.RESULT_BLACK)
         {
             errmsg = i18n.GetString(209);
         }
-        else if (error == 1)
+        else if (error == (int)Error.SERVER_ERROR)
         {
             errmsg = i18n.GetString(26);
         }
-        else if (error == 2)
+        else if (error == (int)Error.NETWORK_ERROR)
         {
             errmsg = i18n.GetString(25);
         }
-        else if (error == 3)
+        else if (error == (int)Error.COIN_LACK_ERROR)
         {
             errmsg = i18n.GetString(210);
         }
@@ -661,11 +661,11 @@ public class OnlineController : MonoBehaviour
     {
         string title = string.Empty;
 
-        if (error == 1)
+        if (error == (int)Error.SERVER_ERROR)
         {
             title = i18n.GetString(24);
         }
-        else if (error == 2)
+        else if (error == (int)Error.NETWORK_ERROR)
         {
             title = i18n.GetString(23);
         }
@@ -686,7 +686,7 @@ public class OnlineController : MonoBehaviour
 
         // Only server and network errors offer a retry; others show a single-button alert with
         // cancel on both actions.
-        if (error != 1 && error != 2)
+        if (error != (int)Error.SERVER_ERROR && error != (int)Error.NETWORK_ERROR)
         {
             confirm = null;
         }

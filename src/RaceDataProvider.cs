@@ -26,7 +26,7 @@ public class RaceDataProvider : TableDataProvider
 
         request.carId = carId;
         request.levelId = levelId;
-        request.pageSize = 8;
+        request.pageSize = ViewOnline.PAGE_SIZE;
         request.userId = OnlineSettings.UserID;
         return request;
     }
