@@ -71,16 +71,14 @@ public class EntityAwardRank {
         // The time is read as milliseconds since 1970 plus 8 hours: begin = 0 gives 1970-01-01
         // 08:00. A null begin throws.
         TimeSpan span = (TimeSpan.FromMilliseconds((double)this.begin) + TimeSpan.FromHours(8));
-        DateTime dt = time + span;
-        return dt;
+        return time + span;
     }
 
     public DateTime GetMatchEnd()
     {
         DateTime time = new DateTime(1970, 1, 1);
         TimeSpan span = (TimeSpan.FromMilliseconds((double)this.end) + TimeSpan.FromHours(8));
-        DateTime dt = time + span;
-        return dt;
+        return time + span;
     }
 
     public string GetRoadName()

@@ -580,7 +580,7 @@ public class OnlineController : MonoBehaviour
         {
             Constant.VoidObjectDelegate cb = currentRequestCallback;
             currentRequestCallback = null;
-            cb((object)request, response, (int)errorCode);
+            cb(request, response, (int)errorCode);
 
             if (queueCallback != null)
             {
@@ -700,8 +700,7 @@ public class OnlineController : MonoBehaviour
         }
         else
         {
-            DialogCommonController window = null;
-            window = ComponentConstant.CreateDialog((CommonController)null, parent, (AbstractController)null, title, msg, confirm, cancel);
+            DialogCommonController window = ComponentConstant.CreateDialog(null, parent, null, title, msg, confirm, cancel);
             window.SetDepth(3);
         }
     }
